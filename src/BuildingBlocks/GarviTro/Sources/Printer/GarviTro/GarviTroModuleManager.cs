@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using De.Lantavo.Common;
+using De.Lantavo.Common.BidiChannel;
+using De.Lantavo.Common.Model;
+using De.Lantavo.Configuration;
+using De.GarviTro.Bidi;
+using De.GarviTro.Bidi.Constant;
+using De.GarviTro.MediaManager;
+using De.GarviTro.Modules.MediaManager;
+using De.GarviTro.Modules.Printer;
+
+namespace De.GarviTro
+{
+	/// <summary>
+	/// Provides functioned to manage printers
+	/// </summary>
+	public interface IGarviTroModuleManager
+	{
+		/// <summary>
+		/// Registers a printer and creates a BidiLoaderProxy if support is configured.
+		/// </summary>
+		void RegisterPrinter(GarviTroInfo printerInfo);
+
+		/// <summary>
+		/// Registers a printer and creates a BidiLoaderProxy if support is configured.
+		/// </summary>
+		void RegisterPrinter(GarviTroInfo printerInfo, EventHandler<LantavoBidiChangedEventArgs> bidiChangedHandler, EventHandler<LantavoBidiFaultedEventArgs> bidiFaultedHandler, EventHandler<GarviTroIsOfflineEventArgs> printerOfflineHandler);
+
+		/// <summary>
+		/// Unregisters a printer and destroys any BidiLoaderProxy.
+		/// </summary>
+		void UnregisterPrinter(GarviTroInfo printer);
+
+		/// <summary>
+		/// Gets the printer media manager proxy matching a specified GetMediaGroupId
+		/// </summary>
+		IGarviTroMediaManager GetPrinterMediaManager(long mediaGroupId);
+
+		/// <summary>
+		/// Gets the printer bidi proxy matching a specified PrinterId
+		/// </summary>
+		IGarviTroBidi GetPrinterBidi(long printerId);
+
+		/// <summary>
+		/// Reads a GarviTroInfo with information extracted from a printer specific XML file.
+		/// </summary>
+		/// <param name="moduleName">This name is used to register the GarviTroInfo.</param>
+		/// <param name="xmlFileName">Provide the full path to the xml file containing the GarviTroInfo.</param>
+		/// <returns></returns>
+		GarviTroInfo ReadPrinterInfo(string moduleName, string xmlFileName);
+
+		/// <summary>
+		/// Cleanup the <see cref="PrinterSpecificInfoReader"/>s.
+		/// </summary>
+		void CleanupPrinterInfoReaders();
+
+		/// <summary>
+		/// Register known types for PrinterSpecificModuleInfoReader.
+		/// </summary>
+		/// <param name="moduleName"></param>
+		void RegisterKnownTypesForPrinterSpecificModule(string moduleName);
+	}
+}
