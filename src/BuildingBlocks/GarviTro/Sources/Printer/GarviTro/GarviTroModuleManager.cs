@@ -1,14 +1,8 @@
 using System;
 using System.Linq;
 using De.Lantavo.Common;
-using De.Lantavo.Common.BidiChannel;
 using De.Lantavo.Common.Model;
-using De.Lantavo.Configuration;
 using De.GarviTro.Bidi;
-using De.GarviTro.Bidi.Constant;
-using De.GarviTro.MediaManager;
-using De.GarviTro.Modules.MediaManager;
-using De.GarviTro.Modules.Printer;
 
 namespace De.GarviTro
 {

@@ -1,0 +1,9 @@
+namespace De.Lantavo.Common
+{
+    /// <summary>
+    /// A target for job management, such as a cluster or a queue.
+    /// </summary>
+    public interface ILantavoTarget
+    {
+    }
+}
