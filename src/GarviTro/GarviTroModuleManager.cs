@@ -317,7 +317,7 @@ namespace De.GarviTro
                 printerBidi = CreateBidiProxy(bidiChangedHandler, bidiFaultedHandler, printerOfflineHandler, possibleBidi);
             }
 
-            if (appDomainMedia != null && appDomainBidi != null && appDomainMedia.Equals(appDomainBidi))
+            if (appDomainMedia != null && appDomainBidi != null && bidiPath == path)
             {
                 if (mediaManager != null || printerBidi != null)
                 {
