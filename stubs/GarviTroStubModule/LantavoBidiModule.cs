@@ -44,7 +44,7 @@ namespace De.GarviTro.Bidi
         /// </summary>
         public void PropagatePrinterStateInfo(ILantavoBidiHandle bidiHandle, GarviTroStateInfo printerStateInfo)
         {
-            if (IsConnected(bidiHandle))
+            if (RequireConnected(bidiHandle))
             {
                 _states[bidiHandle] = printerStateInfo;
                 BidiChanged.Raise(this, new LantavoBidiChangedEventArgs());
@@ -56,7 +56,7 @@ namespace De.GarviTro.Bidi
         /// </summary>
         public GarviTroStateInfo GetPrinterStateInfo(ILantavoBidiHandle bidiHandle)
         {
-            return IsConnected(bidiHandle) ? _states[bidiHandle] : null;
+            return RequireConnected(bidiHandle) ? _states[bidiHandle] : null;
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace De.GarviTro.Bidi
         /// </summary>
         public void Close(ILantavoBidiHandle bidiHandle)
         {
-            if (IsConnected(bidiHandle))
+            if (RequireConnected(bidiHandle))
             {
                 _states.Remove(bidiHandle);
                 PrinterIsOffline.Raise(this, new GarviTroIsOfflineEventArgs { IsOffline = true });
@@ -76,7 +76,7 @@ namespace De.GarviTro.Bidi
         /// </summary>
         public void CancelPrintTask(ILantavoBidiHandle bidiHandle, LantavoGraphicsCorePrintTaskId graphicsCorePrintTaskId)
         {
-            IsConnected(bidiHandle);
+            RequireConnected(bidiHandle);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace De.GarviTro.Bidi
         /// </summary>
         public void ExecuteHostPrinterFunction(ILantavoBidiHandle bidiHandle, LantavoOpenApiExecuteFunction requestedFunction, int parameter)
         {
-            IsConnected(bidiHandle);
+            RequireConnected(bidiHandle);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace De.GarviTro.Bidi
         /// </summary>
         public void ResetCounter(ILantavoBidiHandle bidiHandle, LantavoOpenApiCounters counter)
         {
-            IsConnected(bidiHandle);
+            RequireConnected(bidiHandle);
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace De.GarviTro.Bidi
         /// </summary>
         public LantavoPrintTaskStateInfo GetPrintTaskStateInfo(ILantavoBidiHandle bidiHandle, LantavoGraphicsCorePrintTaskId graphicsCorePrintTaskId)
         {
-            return IsConnected(bidiHandle) ? new LantavoPrintTaskStateInfo() : null;
+            return RequireConnected(bidiHandle) ? new LantavoPrintTaskStateInfo() : null;
         }
 
         /// <summary>
@@ -111,7 +111,8 @@ namespace De.GarviTro.Bidi
             _states.Clear();
         }
 
-        private bool IsConnected(ILantavoBidiHandle bidiHandle)
+        // Raises BidiFaulted when the handle is not connected.
+        private bool RequireConnected(ILantavoBidiHandle bidiHandle)
         {
             bool connected = bidiHandle != null && _states.ContainsKey(bidiHandle);
             if (!connected)
