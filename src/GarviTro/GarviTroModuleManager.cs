@@ -342,7 +342,7 @@ namespace De.GarviTro
                 this._registeredPrintersforMedia.Add(printerInfo, path);
             }
 
-            if (bidiSuccess)
+            if (bidiSuccess && !this._registeredPrintersforBidi.ContainsKey(installedPrinter.Id))
             {
                 this._registeredPrintersforBidi.Add(installedPrinter.Id, bidiPath);
             }

@@ -23,6 +23,16 @@ namespace De.GarviTro
         public LantavoCluster()
         {
         }
+
+        /// <summary>
+        /// Creates the printer list before a deserialization fills it, since the serializer runs no constructor.
+        /// </summary>
+        /// <param name="context">The streaming context.</param>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            _linkedPrinters = new List<LantavoInstalledPrinter>();
+        }
         #endregion
 
         #region Public Properties

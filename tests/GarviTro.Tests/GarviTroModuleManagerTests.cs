@@ -68,13 +68,15 @@ namespace De.GarviTro.Tests
 
         /// <summary>
         /// RegisterPrinter loads media and bidi for an installed printer, only media for a plain info, nothing where
-        /// no DLL lies, and both where media and bidi stand at two paths.
+        /// no DLL lies, and both where media and bidi stand at two paths. A printer registered again stays registered.
         /// </summary>
         [Fact]
         public void RegisterPrinter()
         {
             var manager = new GarviTroModuleManager();
-            manager.RegisterPrinter(Printer(1, ModuleFolder, "GarviTroStubModule", "GarviTroStubModule"));
+            LantavoInstalledPrinter installed = Printer(1, ModuleFolder, "GarviTroStubModule", "GarviTroStubModule");
+            manager.RegisterPrinter(installed);
+            manager.RegisterPrinter(installed);
             Assert.IsType<GarviTroSpecificsMedia>(manager.GetPrinterMediaManager(1));
             Assert.IsType<LantavoBidiLoaderProxy>(manager.GetPrinterBidi(1));
 

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Runtime.Serialization;
 using De.Lantavo.Common;
 using Xunit;
 
@@ -32,6 +34,26 @@ namespace De.GarviTro.Tests
             cluster.RemovePrinterFromCluster(2);
             Assert.Empty(cluster.PrinterList);
             Assert.Throws<ArgumentException>(() => cluster.RemovePrinterFromCluster(2));
+        }
+
+        /// <summary>
+        /// A cluster read back through its data contract keeps its printers and still takes changes.
+        /// </summary>
+        [Fact]
+        public void DeserializedClusterKeepsItsPrinters()
+        {
+            var cluster = new LantavoCluster();
+            cluster.AddPrinterToCluster(new LantavoInstalledPrinter { Id = 1 });
+            var serializer = new DataContractSerializer(typeof(LantavoCluster));
+            var stream = new MemoryStream();
+            serializer.WriteObject(stream, cluster);
+            stream.Position = 0;
+
+            var copy = (LantavoCluster)serializer.ReadObject(stream);
+
+            Assert.Equal(1, Assert.Single(copy.PrinterList).Id);
+            copy.RemovePrinterFromCluster(1);
+            Assert.Empty(copy.PrinterList);
         }
     }
 }
