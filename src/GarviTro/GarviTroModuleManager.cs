@@ -11,7 +11,7 @@ namespace De.GarviTro
 {
     /// <summary>
     /// A static helper class to enable the usage of special PrinterMediaManagers. This class is implemented as a
-    /// singleton. The singleton instance can be accessected as follows:
+    /// singleton. The singleton instance can be accessed as follows:
     /// <code>GarviTroModuleManager printerModuleManager = GarviTroModuleManager.Instance;</code>
     /// </summary>
     public class GarviTroModuleManager : IGarviTroModuleManager
@@ -255,7 +255,7 @@ namespace De.GarviTro
         /// <param name="printerInfo">The printer info.</param>
         /// <param name="bidiChangedHandler">The bidi changed handler which is called when values within the bidi
         /// module change.</param>
-        /// <param name="bidiFaultedHandler">The bidi faulted handler which is called whne an error happens in the
+        /// <param name="bidiFaultedHandler">The bidi faulted handler which is called when an error happens in the
         /// bidi module.</param>
         /// <param name="printerOfflineHandler">The printer offline handler which is called when the printer goes
         /// offline or online.</param>
@@ -464,7 +464,7 @@ namespace De.GarviTro
         }
 
         /// <summary>
-        /// This method returns the appropriate printer media manger.
+        /// This method returns the appropriate printer media manager.
         /// </summary>
         /// <param name="mediaGroupId">
         /// The media group id. This id is used to determine which printer media manager should be loaded.

@@ -7,7 +7,7 @@ using De.GarviTro.Bidi;
 namespace De.GarviTro
 {
 	/// <summary>
-	/// Provides functioned to manage printers
+	/// Provides functions to manage printers
 	/// </summary>
 	public interface IGarviTroModuleManager
 	{
@@ -27,7 +27,7 @@ namespace De.GarviTro
 		void UnregisterPrinter(GarviTroInfo printer);
 
 		/// <summary>
-		/// Gets the printer media manager proxy matching a specified GetMediaGroupId
+		/// Gets the printer media manager proxy matching a specified media group id
 		/// </summary>
 		IGarviTroMediaManager GetPrinterMediaManager(long mediaGroupId);
 
@@ -45,7 +45,7 @@ namespace De.GarviTro
 		GarviTroInfo ReadPrinterInfo(string moduleName, string xmlFileName);
 
 		/// <summary>
-		/// Cleanup the <see cref="PrinterSpecificInfoReader"/>s.
+		/// Cleanup the printer info readers.
 		/// </summary>
 		void CleanupPrinterInfoReaders();
 

@@ -40,7 +40,7 @@ namespace De.GarviTro
         /// <summary>
         /// Gets or sets AllowJobSplit.
         /// </summary>
-        /// <value>The boolean value determining whether jobs my be split or not.</value>
+        /// <value>The boolean value determining whether jobs may be split or not.</value>
         [DataMember]
         public bool AllowJobSplit { get; set; }
 
