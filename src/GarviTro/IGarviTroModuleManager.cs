@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using De.Lantavo.Common;
 using De.Lantavo.Common.Model;
 using De.GarviTro.Bidi;
 

@@ -1,8 +1,6 @@
 using System;
-using System.Runtime.Remoting.Lifetime;
 using De.Lantavo.Common;
 using De.Lantavo.Common.Model;
-using De.GarviTro.Bidi;
 
 namespace De.GarviTro.Bidi
 {
